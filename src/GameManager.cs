@@ -4,6 +4,55 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
+public enum State
+{
+	Intro
+}
+
+public enum GameModes
+{
+	Classic
+}
+
+public enum Quality
+{
+	GoodComputer
+}
+
+public enum Speed
+{
+	Normal
+}
+
+public enum PlayModes
+{
+	Defense
+}
+
+public enum Versus
+{
+	Computer
+}
+
+public enum SkinPacks
+{
+	BlueRed
+}
+
+public enum VisualFeatures
+{
+	Normal
+}
+
+public enum Difficulty
+{
+	Chicken
+}
+
+public enum UnitColors
+{
+}
+
 public class NewsItem
 {
 	public string newsDate;

@@ -2,6 +2,13 @@ using UnityEngine;
 using System.Collections.Generic;
 
 
+public class Rating
+{
+    public string level;
+    public int userRating;
+    public int averageRating;
+}
+
 public class RatingManager
 {
 
