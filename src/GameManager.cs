@@ -247,6 +247,19 @@ public class GameManager : Photon.MonoBehaviour
 	private static List<string> BadWords = new List<string>();
 
 
+	void Awake()
+	{
+		LoadSettings();
+		AchievementManager.Setup();
+		HintManager.Load();
+		fpsStart();
+	}
+
+	void Update()
+	{
+		fpsCounter();
+	}
+
 	public static void ResetGameSettings()
 	{
 		for (int i = 0; i < score.Length; i++)
