@@ -21,6 +21,9 @@ public class RatingManager
     public static bool scoresErrorInternet = false;
     public static bool scoresReady = true;
 
+    // The address of the ratings service; a run or a test may point it elsewhere.
+    public static string ratingURL = "http://ratings.example/scores/post_rating.php";
+
     public static void Add(string id)
     {
         // Levels are stored upper-cased, so every lookup must upper-case its id too; a duplicate
@@ -114,7 +117,7 @@ public class RatingManager
         form.AddField("rate", rate);
         form.AddField("version", GameManager.version.ToString());
 
-        CoroutineHandler.DataConnection(form, "http://ratings.example/scores/post_rating.php", RatingComplete);
+        CoroutineHandler.DataConnection(form, ratingURL, RatingComplete);
     }
 
     public static void RatingComplete (string data, bool success)
