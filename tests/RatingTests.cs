@@ -5,8 +5,34 @@ using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-public class WebTests
+public class RatingTests
 {
+	public RatingTests()
+	{
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Time.timeScale = 1f;
+		Time.deltaTime = 0.02f;
+	}
+
+	[Fact]
+	public void AssignRatingsFillsTheAddedLevels()
+	{
+		RatingManager.ratings.Clear();
+		RatingManager.Add("l1");
+		RatingManager.Add("L1");
+		Assert.Equal("L1", Assert.Single(RatingManager.ratings).level);
+
+		RatingManager.AssignRatings("3:40|L1:4.7:5,L9:2:2");
+
+		Assert.Equal(3, GameManager.disconnectTimes);
+		Assert.Equal(40, GameManager.disconnectScore);
+		Assert.Equal(4, RatingManager.GetAverageRating("l1"));
+		Assert.Equal(5, RatingManager.GetUserRating("l1"));
+		Assert.Single(RatingManager.ratings);
+		Assert.Equal(0, RatingManager.GetAverageRating("L9"));
+		Assert.Equal(0, RatingManager.GetUserRating("L9"));
+	}
+
 	private static string Logged(Action action)
 	{
 		TextWriter console = Console.Out;
@@ -28,7 +54,6 @@ public class WebTests
 	{
 		using (RatingService service = new RatingService())
 		{
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			GameManager.personalIdentifier = "device-1";
 			RatingManager.ratingURL = service.address + "scores/post_rating.php";
 
@@ -52,7 +77,6 @@ public class WebTests
 
 		using (RatingService service = new RatingService())
 		{
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			CoroutineHandler.DataConnection(form, service.address + "scores/post_rating.php", callback);
 			Assert.False(success);
 			Assert.Single(service.received);
