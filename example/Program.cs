@@ -2,7 +2,6 @@
 // frame for about two seconds, and prints what the game then holds.
 using System;
 using System.Diagnostics;
-using System.Threading;
 using UnityEngine;
 
 GameManager game = new GameObject("Game Manager").AddComponent<GameManager>();
@@ -12,9 +11,7 @@ Stopwatch run = Stopwatch.StartNew();
 Stopwatch frame = Stopwatch.StartNew();
 while (run.Elapsed.TotalSeconds < 2)
 {
-	Thread.Sleep(1000 / 60);
-	Time.deltaTime = (float)frame.Elapsed.TotalSeconds * Time.timeScale;
-	frame.Restart();
+	Time.WaitFrame(frame);
 	game.SendMessage("Update");
 }
 

@@ -48,9 +48,7 @@ namespace UnityEngine
 			Stopwatch frame = Stopwatch.StartNew();
 			while (routine.MoveNext())
 			{
-				Thread.Sleep(1000 / 60);
-				Time.deltaTime = (float)frame.Elapsed.TotalSeconds * Time.timeScale;
-				frame.Restart();
+				Time.WaitFrame(frame);
 			}
 			return new Coroutine();
 		}
@@ -145,6 +143,17 @@ namespace UnityEngine
 	{
 		public static float deltaTime = 0f;
 		public static float timeScale = 1f;
+
+		/// <summary>
+		/// The stand-in's own, not the engine's: one frame. It waits about 1/60 s of real time and
+		/// sets deltaTime to the time that passed since the frame clock started, times timeScale.
+		/// </summary>
+		public static void WaitFrame(Stopwatch frame)
+		{
+			Thread.Sleep(1000 / 60);
+			deltaTime = (float)frame.Elapsed.TotalSeconds * timeScale;
+			frame.Restart();
+		}
 	}
 
 	/// <summary>
