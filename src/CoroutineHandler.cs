@@ -67,7 +67,7 @@ public class CoroutineHandler : MonoBehaviour
 				}
 				else if (connection.text.Contains("Not Found") || connection.text.Contains("FLYNN LIVES") || connection.text.Contains("Could not connect"))
 				{
-					callback(connection.error,false);
+					callback(connection.text,false);
 				}
 				// Received the text okay, so play this
 				else

@@ -497,7 +497,7 @@ public class GameManager : Photon.MonoBehaviour
 		{
 			opt_music ? "1" : "0",
 			opt_soundfx ? "1" : "0",
-			opt_playername,
+			opt_playername.Replace("|", string.Empty),
 			opt_levelname,
 			opt_levelnameMP,
 			opt_levelnameMH,
@@ -517,7 +517,7 @@ public class GameManager : Photon.MonoBehaviour
 			((int)opt_gameMode).ToString(),
 			opt_cameraOrth ? "1" : "0",
 			firstEnemyIndex.ToString(),
-			opt_imagePath,
+			opt_imagePath.Replace("|", string.Empty),
 			((int)opt_mouseSpeed).ToString(),
 			opt_invertScroll ? "1" : "0",
 			opt_autoScore ? "1" : "0",

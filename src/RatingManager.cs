@@ -53,7 +53,7 @@ public class RatingManager
         string[] stats = scores.Split('|');
 
         string[] disconnect = stats[0].Split(':');
-        if (disconnect.Length > 0)
+        if (disconnect.Length > 1)
         {
             GameManager.disconnectTimes = System.Convert.ToInt32(disconnect[0]);
             GameManager.disconnectScore = System.Convert.ToInt32(disconnect[1]);
@@ -63,7 +63,7 @@ public class RatingManager
         foreach (string level in levels)
         {
             string[] tempStat = level.Split(':');
-            if (tempStat.Length > 0)
+            if (tempStat.Length > 2)
             {
                 // Only levels already registered through Add are updated; others in the reply are
                 // ignored.
@@ -72,7 +72,7 @@ public class RatingManager
                 if (r != null)
                 {
                     // The cast truncates the fractional average, so 4.7 becomes 4.
-                    r.averageRating = (int)System.Convert.ToDouble(tempStat[1]);
+                    r.averageRating = (int)System.Convert.ToDouble(tempStat[1], System.Globalization.CultureInfo.InvariantCulture);
                     r.userRating = System.Convert.ToInt32(tempStat[2]);
                 }
 
@@ -115,7 +115,7 @@ public class RatingManager
         // The id is sent as given, not upper-cased.
         form.AddField("level_name", id);
         form.AddField("rate", rate);
-        form.AddField("version", GameManager.version.ToString());
+        form.AddField("version", GameManager.version.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         CoroutineHandler.DataConnection(form, ratingURL, RatingComplete);
     }

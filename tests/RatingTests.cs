@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -31,6 +32,23 @@ public class RatingTests
 		Assert.Single(RatingManager.ratings);
 		Assert.Equal(0, RatingManager.GetAverageRating("L9"));
 		Assert.Equal(0, RatingManager.GetUserRating("L9"));
+
+		InCommaCulture(() => RatingManager.AssignRatings("3:40|L1:3.9:5"));
+		Assert.Equal(3, RatingManager.GetAverageRating("L1"));
+	}
+
+	private static void InCommaCulture(Action action)
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			action();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	private static string Logged(Action action)
@@ -57,7 +75,7 @@ public class RatingTests
 			GameManager.personalIdentifier = "device-1";
 			RatingManager.ratingURL = service.address + "scores/post_rating.php";
 
-			Assert.Contains("Rating: level01:4", Logged(() => RatingManager.SaveRating(4, "level01")));
+			InCommaCulture(() => Assert.Contains("Rating: level01:4", Logged(() => RatingManager.SaveRating(4, "level01"))));
 			Assert.Equal(new[] { "device-1", "level01", "4", "1.06" }, new[] { service.received[0]["userid"], service.received[0]["level_name"], service.received[0]["rate"], service.received[0]["version"] });
 
 			RatingManager.ratingURL = service.address + "scores/unknown.php";
