@@ -154,14 +154,14 @@ public class AchievementManager
 
 	/// <summary>
 	/// Sums the stored values over the sorted ids. Earned entries hold 1, so this gives the earned
-	/// count: 3 earned out of 26 gives 3.
+	/// count: 3 earned out of 27 gives 3.
 	/// </summary>
 	public static int CountAll()
 	{
 		int count = 0;
-		foreach (string wwwname in achievementsSorted)
+		foreach (string id in achievementsSorted)
 		{
-			count += Convert.ToInt32(achievements[wwwname]);
+			count += Convert.ToInt32(achievements[id]);
 		}
 		return count;
 	}
@@ -174,10 +174,10 @@ public class AchievementManager
 	{
 		processing = true;
 		string buildTo = string.Empty;
-		foreach (string wwwname in achievementsSorted)
+		foreach (string id in achievementsSorted)
 		{
-			achievements[wwwname] = 0;
-			buildTo += wwwname + ":0,";
+			achievements[id] = 0;
+			buildTo += id + ":0,";
 		}
 		PlayerPrefs.SetString("ache",fileIO.Encrypt(buildTo));
 		processing = false;
@@ -199,15 +199,15 @@ public class AchievementManager
 		{
 			// The saved text looks like "FIRST_GOLD:1,KILLS_00025:0,". The trailing comma leaves
 			// an empty last element, which the length check skips.
-			string[] wwwtr = fileIO.Decrypt(PlayerPrefs.GetString("ache")).Split(","[0]);
-			foreach (string buff in wwwtr)
+			string[] pairs = fileIO.Decrypt(PlayerPrefs.GetString("ache")).Split(","[0]);
+			foreach (string pair in pairs)
 			{
-				if (buff.Length > 0)
+				if (pair.Length > 0)
 				{
-					string[] wwwdata = buff.Split(":"[0]);
+					string[] parts = pair.Split(":"[0]);
 					// Saved ids that were never registered still go into the table, but not into
 					// the sorted list, so CountAll ignores them.
-					achievements[wwwdata[0]] = Convert.ToInt32(wwwdata[1]);
+					achievements[parts[0]] = Convert.ToInt32(parts[1]);
 				}
 			}
 		}
