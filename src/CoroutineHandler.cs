@@ -14,7 +14,7 @@ public class CoroutineHandler : MonoBehaviour
 	private static CoroutineHandler p_handler;
 	
 	
-	public static Coroutine DataConnection(WWWForm q, string url, Action<string,bool> callback) 
+	public static Coroutine DataConnection(WWWForm form, string url, Action<string,bool> callback) 
 	{
 		if (p_handler == null )
 		{
@@ -28,7 +28,7 @@ public class CoroutineHandler : MonoBehaviour
 		}
 
 		// Start the coroutine
-		return p_handler.StartCoroutine(DataConnectionImpl(q,url,callback));
+		return p_handler.StartCoroutine(DataConnectionImpl(form,url,callback));
 	}
 	
 	
@@ -36,7 +36,7 @@ public class CoroutineHandler : MonoBehaviour
 	/// Every path ends in a callback. Success passes the response text and true; every other case
 	/// passes false.
 	/// </summary>
-	private static IEnumerator DataConnectionImpl(WWWForm q, string url, Action<string,bool> callback) 
+	private static IEnumerator DataConnectionImpl(WWWForm form, string url, Action<string,bool> callback) 
 	{
 		// Do we have an internet connection?
 		if (Application.internetReachability != NetworkReachability.NotReachable) 
@@ -46,7 +46,7 @@ public class CoroutineHandler : MonoBehaviour
 			float timer = 15.0f;
 			
 			// Connect to the url
-			using (WWW connection = new WWW(url, q))
+			using (WWW connection = new WWW(url, form))
 			{
 				// Put a timeout on the connection in case it takes too long.
 				while (timer > 0.0f && !connection.isDone)
